@@ -1892,6 +1892,7 @@ namespace Thermal
 					_rawLiveSource2.StreamId = Guid.Empty;
 					_rawLiveSource2.LiveContentEvent += new EventHandler(OnLiveContentEvent_RawLiveSource);
 					_rawLiveSource2.Init();
+					_rawLiveSource2.LiveModeStart = true;
 
 					timerGetData.Start();
 					List<Item> relatedItems = new List<Item>();
@@ -1914,6 +1915,7 @@ namespace Thermal
 							_metadataLiveSource2.ErrorEvent += new Action<MetadataLiveSource, Exception>(OnErrorEvent);
 
 							_metadataLiveSource2.Init();
+							_metadataLiveSource2.LiveModeStart = true;
 						}
 						catch (Exception ex)
 						{
