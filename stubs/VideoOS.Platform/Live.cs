@@ -20,6 +20,7 @@ namespace VideoOS.Platform.Live
 		private readonly string _recording;
 		private Thread _thread;
 		private volatile bool _closed;
+		private long _firstSlot;
 
 		protected LiveSource(Item item)
 		{
@@ -30,6 +31,7 @@ namespace VideoOS.Platform.Live
 
 		public void Init()
 		{
+			_firstSlot = Slot();
 			_thread = new Thread(Play) { IsBackground = true };
 			_thread.Start();
 		}
@@ -44,11 +46,12 @@ namespace VideoOS.Platform.Live
 			}
 		}
 
-		// a live stream runs whether anyone watches or not: the record of each 40 ms slot of the clock,
-		// so that a camera and its metadata item, with recordings of one length, stay in step
+		// a live stream runs from when the source is opened, whether LiveModeStart lets its records
+		// through or not: the record of each 40 ms slot since Init, so that a camera and its metadata
+		// item, opened together with recordings of one length, stay in step
 		private void Play()
 		{
-			for (long slot = Slot(); !_closed; slot = Math.Max(slot + 1, Slot()))
+			for (long slot = _firstSlot; !_closed; slot = Math.Max(slot + 1, Slot()))
 			{
 				while (Slot() < slot)
 				{
@@ -57,7 +60,7 @@ namespace VideoOS.Platform.Live
 				List<byte[]> records = SplitRecords(File.ReadAllBytes(_recording)).ToList();
 				if (LiveModeStart && !_closed && records.Count > 0)
 				{
-					Deliver(records[(int)(slot % records.Count)]);
+					Deliver(records[(int)((slot - _firstSlot) % records.Count)]);
 				}
 			}
 		}

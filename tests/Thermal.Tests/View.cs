@@ -67,17 +67,23 @@ namespace Thermal.Tests
 			ui.BeginInvoke(new Action(() => button.PerformClick()));
 		}
 
-		public string Pick(string itemName)
+		public ItemPickerForm Picker()
 		{
 			ItemPickerForm picker = null;
 			Assert.True(WaitFor(() => (picker = Application.OpenForms.OfType<ItemPickerForm>().FirstOrDefault()) != null));
+			return picker;
+		}
+
+		// chooses the item of that name (none for null) and presses OK; returns the picker's title
+		public string Pick(string itemName)
+		{
+			ItemPickerForm picker = Picker();
 			return Run(() =>
 			{
 				ListBox list = picker.Controls.OfType<ListBox>().Single();
 				list.SelectedIndex = list.Items.Cast<VideoOS.Platform.Item>().ToList().FindIndex(item => item.Name == itemName);
-				string title = picker.Text;
 				picker.AcceptButton.PerformClick();
-				return title;
+				return picker.Text;
 			});
 		}
 
