@@ -47,11 +47,11 @@ namespace VideoOS.Platform.Live
 		}
 
 		// a live stream runs from when the source is opened, whether LiveModeStart lets its records
-		// through or not: the record of each 40 ms slot since Init, so that a camera and its metadata
-		// item, opened together with recordings of one length, stay in step
+		// through or not: the record of each 40 ms slot since Init (a late thread catches up), so that
+		// a camera and its metadata item, opened together with recordings of one length, stay in step
 		private void Play()
 		{
-			for (long slot = _firstSlot; !_closed; slot = Math.Max(slot + 1, Slot()))
+			for (long slot = _firstSlot; !_closed; slot++)
 			{
 				while (Slot() < slot)
 				{

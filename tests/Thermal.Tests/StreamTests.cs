@@ -21,6 +21,25 @@ namespace Thermal.Tests
 			site.WriteDocuments(camera + ".meta", Enumerable.Range(first, 25).Select(n => Stream(codec, matchingMetadata ? n : n + 500, Body(n))));
 		}
 
+		// frames that reached the player merged with metadata: those carry its frame number at byte 16
+		private static byte[][] Merged(View view, int channel)
+		{
+			return view.HandledFrames(channel).Where(frame => BitConverter.ToInt32(frame, 16) != 0).ToArray();
+		}
+
+		// "Select camera": the main camera's picker, then the thermal camera's
+		private static View ViewPlayingBoth(int thermalFirst)
+		{
+			View view = new View();
+			WriteCamera(view.Site, "visible", H264, 1);
+			WriteCamera(view.Site, "thermal", H265, thermalFirst);
+			view.Click("buttonSelectCamera");
+			Assert.Equal("Select main camera", view.Pick("Visible camera"));
+			Assert.Equal("Select thermal camera", view.Pick("Thermal camera"));
+			Assert.True(view.WaitFor(() => Merged(view, 0).Length > 25, 20));
+			return view;
+		}
+
 		private static byte[] Payload(byte[] frame)
 		{
 			return frame.Skip(32).ToArray();
@@ -29,17 +48,12 @@ namespace Thermal.Tests
 		[Fact]
 		public void SelectCameraMergesEachChannelWithItsMetadata()
 		{
-			using (View view = new View())
+			using (View view = ViewPlayingBoth(1))
 			{
-				WriteCamera(view.Site, "visible", H264, 1);
-				WriteCamera(view.Site, "thermal", H265, 1);
-				view.Click("buttonSelectCamera");
-				Assert.Equal("Select main camera", view.Pick("Visible camera"));
-				Assert.Equal("Select thermal camera", view.Pick("Thermal camera"));
-				Assert.True(view.WaitFor(() => view.HandledFrames(0).Count(frame => BitConverter.ToInt32(frame, 16) != 0) > 5 && view.HandledFrames(1).Count(frame => BitConverter.ToInt32(frame, 16) != 0) > 5, 20));
+				Assert.True(view.WaitFor(() => Merged(view, 1).Length > 5));
 
 				// H.264: header rewritten, the metadata's body before the frame's payload, lengths at bytes 4 and 20
-				byte[] merged = view.HandledFrames(0).First(frame => BitConverter.ToInt32(frame, 16) != 0);
+				byte[] merged = Merged(view, 0).First();
 				int number = BitConverter.ToInt32(merged, 16);
 				Assert.Equal(new byte[] { 0, 0, 0, 2 }, merged.Take(4));
 				Assert.Equal(Encoding.ASCII.GetBytes(Body(number)).Concat(Payload(Frame(H264, number))), Payload(merged));
@@ -47,7 +61,7 @@ namespace Thermal.Tests
 				Assert.Equal(merged.Length - 32, BitConverter.ToInt32(merged, 20));
 
 				// H.265: the payload as it was, but for one more zero byte before the SEI start 00 00 01 4E 01
-				merged = view.HandledFrames(1).First(frame => BitConverter.ToInt32(frame, 16) != 0);
+				merged = Merged(view, 1).First();
 				number = BitConverter.ToInt32(merged, 16);
 				Assert.Equal(new byte[] { 0 }.Concat(Payload(Frame(H265, number))), Payload(merged));
 				Assert.Equal(merged.Length, BitConverter.ToInt32(merged, 4));
@@ -63,7 +77,7 @@ namespace Thermal.Tests
 				WriteCamera(view.Site, "thermal", H265, 1);
 				view.Click("buttonSelectThermalCamera");
 				Assert.Equal("Select thermal camera", view.Pick("Thermal camera"));
-				Assert.True(view.WaitFor(() => view.HandledFrames(1).Count(frame => BitConverter.ToInt32(frame, 16) != 0) > 20, 20));
+				Assert.True(view.WaitFor(() => Merged(view, 1).Length > 20, 20));
 				Thread.Sleep(5000);
 				Assert.False(view.Find<Label>("labelAlert2").Visible);
 			}
@@ -91,15 +105,8 @@ namespace Thermal.Tests
 		[Fact]
 		public void ThermalChannelIsHeldWhileMoreThanFiftyFramesAhead()
 		{
-			using (View view = new View())
+			using (View view = ViewPlayingBoth(1001))
 			{
-				WriteCamera(view.Site, "visible", H264, 1);
-				WriteCamera(view.Site, "thermal", H265, 1001);
-				view.Click("buttonSelectCamera");
-				view.Pick("Visible camera");
-				view.Pick("Thermal camera");
-				Assert.True(view.WaitFor(() => view.HandledFrames(0).Count(frame => BitConverter.ToInt32(frame, 16) != 0) > 25, 20));
-
 				int visible = view.HandledFrames(0).Count, thermal = view.HandledFrames(1).Count;
 				Thread.Sleep(2000);
 				Assert.True(view.HandledFrames(0).Count - visible > 25);

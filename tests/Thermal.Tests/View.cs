@@ -67,24 +67,32 @@ namespace Thermal.Tests
 			ui.BeginInvoke(new Action(() => button.PerformClick()));
 		}
 
+		// the picker the view item has open and waits on
 		public ItemPickerForm Picker()
 		{
 			ItemPickerForm picker = null;
-			Assert.True(WaitFor(() => (picker = Application.OpenForms.OfType<ItemPickerForm>().FirstOrDefault()) != null));
+			Assert.True(WaitFor(() => (picker = OpenPicker()) != null));
 			return picker;
 		}
 
-		// chooses the item of that name (none for null) and presses OK; returns the picker's title
-		public string Pick(string itemName)
+		private static ItemPickerForm OpenPicker()
+		{
+			return Application.OpenForms.OfType<ItemPickerForm>().FirstOrDefault(form => form.Visible && form.DialogResult == DialogResult.None);
+		}
+
+		// answers the open picker: the item of that name (none for null) and OK, or Cancel; returns its title
+		public string Pick(string itemName, bool cancel = false)
 		{
 			ItemPickerForm picker = Picker();
-			return Run(() =>
+			string title = Run(() =>
 			{
 				ListBox list = picker.Controls.OfType<ListBox>().Single();
 				list.SelectedIndex = list.Items.Cast<VideoOS.Platform.Item>().ToList().FindIndex(item => item.Name == itemName);
-				picker.AcceptButton.PerformClick();
+				(cancel ? picker.CancelButton : picker.AcceptButton).PerformClick();
 				return picker.Text;
 			});
+			Assert.True(WaitFor(() => !picker.Visible));
+			return title;
 		}
 
 		public bool WaitFor(Func<bool> condition, int seconds = 10)
@@ -132,6 +140,12 @@ namespace Thermal.Tests
 
 		public void Dispose()
 		{
+			// a failed test may leave a picker open: cancel it, so that the next test starts clean
+			while (Run(() => OpenPicker() != null))
+			{
+				Run(() => OpenPicker().DialogResult = DialogResult.Cancel);
+				Thread.Sleep(200);
+			}
 			Run(() => Host.Window.Close());
 		}
 	}

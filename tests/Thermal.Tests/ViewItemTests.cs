@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using VideoOS.Platform.UI;
 using Xunit;
 using static Thermal.Tests.Recordings;
 
@@ -97,9 +98,10 @@ namespace Thermal.Tests
 			using (View view = new View(site))
 			{
 				view.Click("buttonSelectCamera");
-				Assert.Equal("Visible camera", view.Run(() => view.Picker().SelectedItem.Name));
+				ItemPickerForm picker = view.Picker();
+				Assert.Equal("Visible camera", view.Run(() => picker.SelectedItem.Name));
 				view.Pick(null);
-				view.Run(() => view.Picker().CancelButton.PerformClick());
+				view.Pick(null, cancel: true);
 				Assert.True(view.WaitFor(() => File.ReadAllText(properties).Contains("EmbeddedCameraFQID=\n")));
 			}
 		}
@@ -115,10 +117,11 @@ namespace Thermal.Tests
 			Assert.True(view.WaitFor(() => view.HandledFrames(1).Count > 5));
 			view.Dispose();
 
-			string[] logs = { @".\temp\logdata_1", @".\temp\log_metadata_1" };
-			long[] sizes = logs.Select(log => new FileInfo(Path.Combine(view.Site.Folder, log)).Length).ToArray();
+			// the plug-in logs every frame and metadata record it receives
+			Func<long> logged = () => Directory.GetFiles(view.Site.Folder).Sum(file => new FileInfo(file).Length);
+			long before = logged();
 			Thread.Sleep(1000);
-			Assert.Equal(sizes, logs.Select(log => new FileInfo(Path.Combine(view.Site.Folder, log)).Length));
+			Assert.Equal(before, logged());
 			Assert.All(new[] { "timerGetData", "timerRefreshImglist", "timerCheckVideoAndMetaDataConnect" }, timer =>
 			{
 				object value = typeof(ThermalViewItemUserControl).GetField(timer, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view.Host.Control);
