@@ -48,7 +48,8 @@ namespace VideoOS.Platform.Live
 
 		// a live stream runs from when the source is opened, whether LiveModeStart lets its records
 		// through or not: the record of each 40 ms slot since Init (a late thread catches up), so that
-		// a camera and its metadata item, opened together with recordings of one length, stay in step
+		// a camera and its metadata item, opened together, stay in step when the metadata recording is
+		// as long as the camera's or a whole multiple of it
 		private void Play()
 		{
 			for (long slot = _firstSlot; !_closed; slot++)
