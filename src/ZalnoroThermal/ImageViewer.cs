@@ -33,7 +33,7 @@ namespace Thermal
 			}
 		}
 
-		//called from timer threads too; "" clears the picture
+		//called from timer threads too; "" clears the entry, picture and alert mark
 		public void SetImage(string path)
 		{
 			if (InvokeRequired)
@@ -43,8 +43,16 @@ namespace Thermal
 			}
 
 			Image old = pictureBoxFace.Image;
-			//read the file whole so that it is not kept locked
-			pictureBoxFace.Image = path == "" ? null : Image.FromStream(new MemoryStream(File.ReadAllBytes(path)));
+			if (path == "")
+			{
+				pictureBoxFace.Image = null;
+				SetAlert(false);
+			}
+			else
+			{
+				//read the file whole so that it is not kept locked
+				pictureBoxFace.Image = Image.FromStream(new MemoryStream(File.ReadAllBytes(path)));
+			}
 			if (old != null)
 			{
 				old.Dispose();

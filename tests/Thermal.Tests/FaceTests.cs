@@ -63,7 +63,7 @@ namespace Thermal.Tests
 		[Fact]
 		public void HistoryPagesTenSnapshotsNewestFirst()
 		{
-			using (View view = ViewWithFaces(Enumerable.Range(1, 12).Select(age => Face(age, EnumAttrSexName.Female, EnumAttrCommonName.No, 3650, EnumAttrTemUnit.ATTR_TEMUNIT_Centigrade, 0)).ToArray()))
+			using (View view = ViewWithFaces(Enumerable.Range(1, 12).Select(age => Face(age, EnumAttrSexName.Female, EnumAttrCommonName.No, 3650, EnumAttrTemUnit.ATTR_TEMUNIT_Centigrade, age == 10 ? 1 : 0)).ToArray()))
 			{
 				ImageViewer first = view.Run(() => view.Find<Panel>("panelShowTarget").Controls.OfType<ImageViewer>().First());
 				Assert.True(view.WaitFor(() => view.Texts(first)[1] == "Age 12"));
@@ -81,7 +81,7 @@ namespace Thermal.Tests
 				view.Click("buttonNext");
 				Assert.True(view.WaitFor(() => page.Text == "2/2"));
 				Assert.Equal(new[] { "Age 2", "Age 1" }.Concat(Enumerable.Repeat("", 8)), viewers.Select(viewer => view.Texts(viewer)[1]));
-				Assert.True(view.Run(() => viewers[2].Controls.OfType<PictureBox>().Single().Image == null));
+				Assert.True(view.Run(() => viewers[2].Controls.OfType<PictureBox>().Single().Image == null && viewers[2].BackColor != Color.Red));
 
 				view.Click("buttonNext");
 				Assert.False(view.WaitFor(() => page.Text != "2/2", 1));
@@ -89,6 +89,7 @@ namespace Thermal.Tests
 				view.Click("buttonPre");
 				Assert.True(view.WaitFor(() => page.Text == "1/2"));
 				Assert.Equal(firstPage, viewers.Select(viewer => view.Texts(viewer)[1]));
+				Assert.True(AlarmShown(view, false));
 			}
 		}
 	}
