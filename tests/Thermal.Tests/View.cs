@@ -107,17 +107,12 @@ namespace Thermal.Tests
 			return false;
 		}
 
-		// what the plug-in put to a player, as it logs it in .\temp\stream_handled_N
-		public byte[] Handled(int channel)
-		{
-			string file = Path.Combine(Site.Folder, @".\temp\stream_handled_" + channel);
-			return File.Exists(file) ? File.ReadAllBytes(file) : new byte[0];
-		}
-
-		// splits what reached a player into frames: bytes 20-23 of each hold the length after its header
+		// the frames the plug-in put to a player, as it logs them in .\temp\stream_handled_N: bytes 20-23
+		// of each hold the length after its header
 		public List<byte[]> HandledFrames(int channel)
 		{
-			byte[] handled = Handled(channel);
+			string file = Path.Combine(Site.Folder, @".\temp\stream_handled_" + channel);
+			byte[] handled = File.Exists(file) ? File.ReadAllBytes(file) : new byte[0];
 			List<byte[]> frames = new List<byte[]>();
 			for (int pos = 0; pos + 32 <= handled.Length; pos += 32 + BitConverter.ToInt32(handled, pos + 20))
 			{
