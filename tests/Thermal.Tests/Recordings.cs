@@ -54,6 +54,14 @@ namespace Thermal.Tests
 		{
 			Write(recording, Encoding.UTF8.GetBytes(string.Join("\n", documents)));
 		}
+
+		// 25 frames of a camera ("visible" or "thermal") numbered from first, and their metadata,
+		// or metadata that matches none of them
+		public void WriteCamera(string camera, int codec, int first, bool matchingMetadata = true)
+		{
+			WriteFrames(camera + ".frames", Enumerable.Range(first, 25).Select(n => Recordings.Frame(codec, n)));
+			WriteDocuments(camera + ".meta", Enumerable.Range(first, 25).Select(n => Recordings.Stream(codec, matchingMetadata ? n : n + 500, Recordings.Body(n))));
+		}
 	}
 
 	public static class Recordings
@@ -77,6 +85,11 @@ namespace Thermal.Tests
 			header[5] = (byte)(32 + payload.Length);
 			header[7] = (byte)codec;
 			return header.Concat(payload).ToArray();
+		}
+
+		public static string Body(int frameNumber)
+		{
+			return "meta body " + frameNumber.ToString("D6");
 		}
 
 		// a <tt:stream> document: a 32-byte header with the frame number at byte 16, a body and the tail

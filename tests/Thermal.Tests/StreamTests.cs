@@ -10,17 +10,6 @@ namespace Thermal.Tests
 {
 	public class StreamTests
 	{
-		private static string Body(int frameNumber)
-		{
-			return "meta body " + frameNumber.ToString("D6");
-		}
-
-		private static void WriteCamera(Site site, string camera, int codec, int first, bool matchingMetadata = true)
-		{
-			site.WriteFrames(camera + ".frames", Enumerable.Range(first, 25).Select(n => Frame(codec, n)));
-			site.WriteDocuments(camera + ".meta", Enumerable.Range(first, 25).Select(n => Stream(codec, matchingMetadata ? n : n + 500, Body(n))));
-		}
-
 		// frames that reached the player merged with metadata: those carry its frame number at byte 16
 		private static byte[][] Merged(View view, int channel)
 		{
@@ -31,8 +20,8 @@ namespace Thermal.Tests
 		private static View ViewPlayingBoth(int thermalFirst)
 		{
 			View view = new View();
-			WriteCamera(view.Site, "visible", H264, 1);
-			WriteCamera(view.Site, "thermal", H265, thermalFirst);
+			view.Site.WriteCamera("visible", H264, 1);
+			view.Site.WriteCamera("thermal", H265, thermalFirst);
 			view.Click("buttonSelectCamera");
 			Assert.Equal("Select main camera", view.Pick("Visible camera"));
 			Assert.Equal("Select thermal camera", view.Pick("Thermal camera"));
@@ -74,7 +63,7 @@ namespace Thermal.Tests
 		{
 			using (View view = new View())
 			{
-				WriteCamera(view.Site, "thermal", H265, 1);
+				view.Site.WriteCamera("thermal", H265, 1);
 				view.Click("buttonSelectThermalCamera");
 				Assert.Equal("Select thermal camera", view.Pick("Thermal camera"));
 				Assert.True(view.WaitFor(() => Merged(view, 1).Length > 20, 20));
@@ -88,7 +77,7 @@ namespace Thermal.Tests
 		{
 			using (View view = new View())
 			{
-				WriteCamera(view.Site, "thermal", H265, 1, matchingMetadata: false);
+				view.Site.WriteCamera("thermal", H265, 1, matchingMetadata: false);
 				view.Click("buttonSelectThermalCamera");
 				view.Pick("Thermal camera");
 				Assert.True(view.WaitFor(() => view.HandledFrames(1).Count > 5, 20));

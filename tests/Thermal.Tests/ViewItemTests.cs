@@ -110,8 +110,7 @@ namespace Thermal.Tests
 		public void ClosingStopsTheTimersAndTheLiveSources()
 		{
 			View view = new View();
-			view.Site.WriteFrames("thermal.frames", Enumerable.Range(1, 25).Select(n => Frame(H265, n)));
-			view.Site.WriteDocuments("thermal.meta", Enumerable.Range(1, 25).Select(n => Stream(H265, n, "meta body")));
+			view.Site.WriteCamera("thermal", H265, 1);
 			view.Click("buttonSelectThermalCamera");
 			view.Pick("Thermal camera");
 			Assert.True(view.WaitFor(() => view.HandledFrames(1).Count > 5));
