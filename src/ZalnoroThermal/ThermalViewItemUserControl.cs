@@ -175,7 +175,7 @@ namespace Thermal
 
 			if (Directory.Exists(g_strPicStreamDir))
 			{
-				string[] files = Directory.GetFiles(g_strPicStreamDir);
+				string[] files = Directory.GetFiles(g_strPicStreamDir).OrderByDescending(file => file).ToArray();
 				for (int i = 500; i < files.Length; i++)
 				{
 					File.Delete(files[i]);
@@ -453,7 +453,7 @@ namespace Thermal
 			{
 				byte[] data = (e as LiveContentRawEventArgs).LiveContent.Content;
 				m_Players.m_qFrame[iIndex].Enqueue(data);
-				m_Players.m_iCount[iIndex]++;
+				Interlocked.Increment(ref m_Players.m_iCount[iIndex]);
 				iFrameCountInFiveSeconds[iIndex]++;
 
 				//--------  test ---------------
@@ -465,6 +465,7 @@ namespace Thermal
 				}
 
 				datastring.Append("\n");
+				Directory.CreateDirectory(@".\temp");
 				File.AppendAllText(@".\temp\logdata_" + iIndex, datastring.ToString());
 			}
 		}
@@ -590,23 +591,25 @@ namespace Thermal
 						STRUCT_Face stGetFaceXml = (STRUCT_Face)tempTest;
 
 						//foreach face
+						int iJpegOffset = 0;
 						for (int temp = 0; temp < stGetFaceXml.m_iFaceDetecNum; temp++)
 						{
 							tagInnerFaceJpeg tagInnerFaceJpg = new tagInnerFaceJpeg();
 							byte[] bytInnerFaceJpgHeader = new byte[Marshal.SizeOf(tagInnerFaceJpg)];
-							Array.Copy(picData, 60, bytInnerFaceJpgHeader, 0, Marshal.SizeOf(tagInnerFaceJpg));
+							Array.Copy(picData, 60 + temp * Marshal.SizeOf(tagInnerFaceJpg), bytInnerFaceJpgHeader, 0, Marshal.SizeOf(tagInnerFaceJpg));
 
 							object objInnerFaceJpgHeader = ByteToStruct(bytInnerFaceJpgHeader, typeof(tagInnerFaceJpeg));
 							tagInnerFaceJpg = (tagInnerFaceJpeg)objInnerFaceJpgHeader;
 
 							byte[] faceBuffer = new byte[tagInnerFaceJpg.m_iJpegLen];
-							Array.Copy(picData, 60 + tagInnerFaceJpg.m_iDataLen * stGetFaceXml.m_iFaceDetecNum, faceBuffer, 0, tagInnerFaceJpg.m_iJpegLen);
+							Array.Copy(picData, 60 + tagInnerFaceJpg.m_iDataLen * stGetFaceXml.m_iFaceDetecNum + iJpegOffset, faceBuffer, 0, tagInnerFaceJpg.m_iJpegLen);
+							iJpegOffset += tagInnerFaceJpg.m_iJpegLen;
 							if (!Directory.Exists(g_strPicStreamDir))
 							{
 								Directory.CreateDirectory(g_strPicStreamDir);
 							}
 							//save file
-							String filename = g_strPicStreamDir + DateTime.Now.ToString("yyyyMMddhhmmssfff ") + temp + ".jpg";
+							String filename = g_strPicStreamDir + DateTime.Now.ToString("yyyyMMddHHmmssfff ") + temp + ".jpg";
 							File.WriteAllBytes(filename, faceBuffer);
 
 							FacePicFileStruct stSaveInfo = new FacePicFileStruct();
@@ -703,7 +706,10 @@ namespace Thermal
 							}
 
 							System.Console.WriteLine(strFaceInfo);
-							listFacePic.Add(stSaveInfo);
+							lock (obj)
+							{
+								listFacePic.Add(stSaveInfo);
+							}
 							if (stSaveInfo.Alert)
 							{
 								Thread thread = new Thread(new ThreadStart(() =>
@@ -726,11 +732,18 @@ namespace Thermal
 										MessageBeep(uType);
 										Thread.Sleep(1000);
 									}
-									BeginInvoke(new Action(() =>
+									try
 									{
-										labelAlert.Hide();
-										labelAlert2.Hide();
-									}));
+										BeginInvoke(new Action(() =>
+										{
+											labelAlert.Hide();
+											labelAlert2.Hide();
+										}));
+									}
+									catch (InvalidOperationException)
+									{
+										//the view item was closed during the alarm: there is nothing left to hide
+									}
 								}));
 								thread.Start();
 							}
@@ -760,6 +773,7 @@ namespace Thermal
 							datastring.Append(string.Format("{0:X2} ", data[i]));
 						}
 						datastring.Append("\n");
+						Directory.CreateDirectory(@".\temp");
 						File.AppendAllText(@".\temp\log_metadata_" + iIndex, datastring.ToString());
 					}
 				}
@@ -799,6 +813,9 @@ namespace Thermal
 
 			if (timerCheckVideoAndMetaDataConnect.Enabled == true)
 				timerCheckVideoAndMetaDataConnect.Stop();
+
+			if (timerForLogInterval.Enabled == true)
+				timerForLogInterval.Stop();
 
 			//停止播放
 			for (int i = 0; i < 4; ++i)
@@ -924,6 +941,7 @@ namespace Thermal
 				IntPtr structPtr = Marshal.AllocCoTaskMem(Marshal.SizeOf(tagDiant));
 				Marshal.StructureToPtr(tagDiant, structPtr, true);
 				m_PlayHelper.m_VODPlayerControl(m_Players.m_iArrID[iIndex], CTRL_DRAW_FACE_PARAM, structPtr, Marshal.SizeOf(tagDiant), new IntPtr(0));
+				Marshal.FreeCoTaskMem(structPtr);
 
 				tagDiant = new tagDrawEnable();
 				tagDiant.iSize = 0;
@@ -933,6 +951,7 @@ namespace Thermal
 				structPtr = Marshal.AllocCoTaskMem(Marshal.SizeOf(tagDiant));
 				Marshal.StructureToPtr(tagDiant, structPtr, true);
 				m_PlayHelper.m_VODPlayerControl(m_Players.m_iArrID[iIndex], CTRL_DRAW_FACE_PARAM, structPtr, Marshal.SizeOf(tagDiant), new IntPtr(0));
+				Marshal.FreeCoTaskMem(structPtr);
 
 				Rectangle tempRect = new Rectangle();
 
@@ -1175,11 +1194,12 @@ namespace Thermal
 					}
 
 
+					//a frame that could not be merged goes on with its own header, as a frame without metadata does
 					if (m_Players.m_iCount[iIndex] > 0)
 					{
-						m_Players.m_qFrameWithMeta[iIndex].Enqueue(dataWithMeta);
+						m_Players.m_qFrameWithMeta[iIndex].Enqueue(dataWithMeta ?? contentData);
 					}
-					m_Players.m_iCount[iIndex]++;
+					Interlocked.Increment(ref m_Players.m_iCount[iIndex]);
 					break;
 				}
 			}
@@ -1222,7 +1242,7 @@ namespace Thermal
 						{
 							m_Players.m_qFrameWithMeta[iIndex].Enqueue(tempData);
 						}
-						m_Players.m_iCount[iIndex]++;
+						Interlocked.Increment(ref m_Players.m_iCount[iIndex]);
 					}
 				}
 			}
@@ -1235,7 +1255,10 @@ namespace Thermal
 			}
 
 			if (DateTime.Now > timeLast)
+			{
 				Debug.WriteLine(string.Format("[td thermal] m_qFrame index {0} count {1}", iIndex, m_Players.m_qFrame[iIndex].Count));
+				timeLast = DateTime.MaxValue;
+			}
 
 		}
 
@@ -1454,16 +1477,19 @@ namespace Thermal
 
 		private void RefreshImageList()
 		{
-			if (listFacePic.Count() > 510)
-			{
-				listFacePic.RemoveRange(0, listFacePic.Count() - 510);
-			}
-
 			List<FacePicFileStruct> arrInfo;
-			if (listFacePic.Count() > 10)
-				arrInfo = listFacePic.GetRange(listFacePic.Count() - 1 - 9, 10);
-			else
-				arrInfo = listFacePic;
+			lock (obj)
+			{
+				if (listFacePic.Count() > 510)
+				{
+					listFacePic.RemoveRange(0, listFacePic.Count() - 510);
+				}
+
+				if (listFacePic.Count() > 10)
+					arrInfo = listFacePic.GetRange(listFacePic.Count() - 1 - 9, 10);
+				else
+					arrInfo = listFacePic.ToList();
+			}
 
 			for (int i = 0; i < panelShowTarget.Controls.Count && i < arrInfo.Count(); i++)
 			{
@@ -1745,6 +1771,8 @@ namespace Thermal
 					_rawLiveSource1.LiveContentEvent += new EventHandler(OnLiveContentEvent_RawLiveSource);
 					_rawLiveSource1.StreamId = Guid.Empty;
 					_rawLiveSource1.Init();
+					_rawLiveSource1.LiveModeStart = true;
+					_viewItemManager.SetProperty(ClientControl.EmbeddedCameraFQIDProperty, _selectedCameraItem.FQID.ObjectId.ToString());
 
 					timerGetData.Start();
 
@@ -1962,7 +1990,10 @@ namespace Thermal
 					}
 				}
 
-				arrHistoryInfo = listFacePic.ToArray();
+				lock (obj)
+				{
+					arrHistoryInfo = listFacePic.ToArray();
+				}
 				Array.Reverse(arrHistoryInfo);
 				iHistotyIndex[0] = 1;
 				iHistotyIndex[1] = (arrHistoryInfo.Length - 1) / 10 + 1;

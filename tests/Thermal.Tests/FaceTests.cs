@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using CSharpPlayerDemo;
 using Xunit;
@@ -9,11 +10,11 @@ namespace Thermal.Tests
 {
 	public class FaceTests
 	{
-		private static string Face(int age, EnumAttrSexName sex, EnumAttrCommonName mask, int temperature, EnumAttrTemUnit unit, int alarm, params int[] more)
+		private static int[] Face(int age, EnumAttrSexName sex, EnumAttrCommonName mask, int temperature, EnumAttrTemUnit unit, int alarm, params int[] more)
 		{
-			return Pic(new[] { Attr(EnumFaceAttrInfo.ATTR_AGE, age), Attr(EnumFaceAttrInfo.ATTR_GENDER, (int)sex), Attr(EnumFaceAttrInfo.ATTR_MASK, (int)mask),
+			return new[] { Attr(EnumFaceAttrInfo.ATTR_AGE, age), Attr(EnumFaceAttrInfo.ATTR_GENDER, (int)sex), Attr(EnumFaceAttrInfo.ATTR_MASK, (int)mask),
 				Attr(EnumFaceAttrInfo.ATTR_TEMPERATURE, 100000 + temperature), Attr(EnumFaceAttrInfo.ATTR_TEMPERATURE_UNIT, (int)unit),
-				Attr(EnumFaceAttrInfo.ATTR_ABNORMAL_ALARM, alarm) }.Concat(more).ToArray());
+				Attr(EnumFaceAttrInfo.ATTR_ABNORMAL_ALARM, alarm) }.Concat(more).ToArray();
 		}
 
 		// the thermal camera's metadata delivers the faces once, then nothing for a while
@@ -35,17 +36,20 @@ namespace Thermal.Tests
 		[Fact]
 		public void TargetTabListsSnapshotsNewestFirst()
 		{
+			// the second snapshot holds two faces, each with its own header and picture
 			using (View view = ViewWithFaces(
-				Face(35, EnumAttrSexName.Male, EnumAttrCommonName.Yes, 3790, EnumAttrTemUnit.ATTR_TEMUNIT_Centigrade, 1),
-				Face(61, EnumAttrSexName.Female, EnumAttrCommonName.No, 9860, EnumAttrTemUnit.ATTR_TEMUNIT_Fahrenheit, 0, (12 << 24) | 7)))
+				Pic(Face(35, EnumAttrSexName.Male, EnumAttrCommonName.Yes, 3790, EnumAttrTemUnit.ATTR_TEMUNIT_Centigrade, 1)),
+				Pic(Face(61, EnumAttrSexName.Female, EnumAttrCommonName.No, 9860, EnumAttrTemUnit.ATTR_TEMUNIT_Fahrenheit, 0, (12 << 24) | 7),
+					Face(70, EnumAttrSexName.Male, EnumAttrCommonName.No, 3720, EnumAttrTemUnit.ATTR_TEMUNIT_Centigrade, 0))))
 			{
 				ImageViewer[] viewers = view.Run(() => view.Find<Panel>("panelShowTarget").Controls.OfType<ImageViewer>().ToArray());
-				Assert.True(view.WaitFor(() => view.Texts(viewers[1]).Contains("Age 35")));
-				Assert.Equal(new[] { "Female", "Age 61", "98.6°F", "No mask" }, view.Texts(viewers[0]));
-				Assert.Equal(new[] { "Male", "Age 35", "37.9°C", "Wearing mask" }, view.Texts(viewers[1]));
-				Assert.Equal(new[] { false, true }, view.Run(() => viewers.Take(2).Select(viewer => viewer.BackColor == Color.Red).ToArray()));
-				Assert.True(view.Run(() => viewers.Take(2).All(viewer => viewer.Controls.OfType<PictureBox>().Single().Image.Width == 48)));
-				Assert.Equal("", view.Texts(viewers[2])[1]);
+				Assert.True(view.WaitFor(() => view.Texts(viewers[2]).Contains("Age 35")));
+				Assert.Equal(new[] { "Male", "Age 70", "37.2°C", "No mask" }, view.Texts(viewers[0]));
+				Assert.Equal(new[] { "Female", "Age 61", "98.6°F", "No mask" }, view.Texts(viewers[1]));
+				Assert.Equal(new[] { "Male", "Age 35", "37.9°C", "Wearing mask" }, view.Texts(viewers[2]));
+				Assert.Equal(new[] { false, false, true }, view.Run(() => viewers.Take(3).Select(viewer => viewer.BackColor == Color.Red).ToArray()));
+				Assert.Equal(new[] { 56, 48, 48 }, view.Run(() => viewers.Take(3).Select(viewer => viewer.Controls.OfType<PictureBox>().Single().Image.Width).ToArray()));
+				Assert.Equal("", view.Texts(viewers[3])[1]);
 				Assert.True(AlarmShown(view, false));
 			}
 		}
@@ -53,17 +57,23 @@ namespace Thermal.Tests
 		[Fact]
 		public void HighTemperatureShowsTheAlarmOnBothPanelsAndHidesIt()
 		{
-			using (View view = ViewWithFaces(Face(40, EnumAttrSexName.Male, EnumAttrCommonName.No, 3850, EnumAttrTemUnit.ATTR_TEMUNIT_Centigrade, 1)))
+			using (View view = ViewWithFaces(Pic(Face(40, EnumAttrSexName.Male, EnumAttrCommonName.No, 3850, EnumAttrTemUnit.ATTR_TEMUNIT_Centigrade, 1))))
 			{
 				Assert.True(AlarmShown(view, true));
 				Assert.True(AlarmShown(view, false));
 			}
+
+			// closed while the alarm shows: the alarm's end finds no view item to hide it on, and the process goes on
+			View closed = ViewWithFaces(Pic(Face(40, EnumAttrSexName.Male, EnumAttrCommonName.No, 3850, EnumAttrTemUnit.ATTR_TEMUNIT_Centigrade, 1)));
+			Assert.True(AlarmShown(closed, true));
+			closed.Dispose();
+			Thread.Sleep(4000);
 		}
 
 		[Fact]
 		public void HistoryPagesTenSnapshotsNewestFirst()
 		{
-			using (View view = ViewWithFaces(Enumerable.Range(1, 12).Select(age => Face(age, EnumAttrSexName.Female, EnumAttrCommonName.No, 3650, EnumAttrTemUnit.ATTR_TEMUNIT_Centigrade, age == 10 ? 1 : 0)).ToArray()))
+			using (View view = ViewWithFaces(Enumerable.Range(1, 12).Select(age => Pic(Face(age, EnumAttrSexName.Female, EnumAttrCommonName.No, 3650, EnumAttrTemUnit.ATTR_TEMUNIT_Centigrade, age == 10 ? 1 : 0))).ToArray()))
 			{
 				ImageViewer first = view.Run(() => view.Find<Panel>("panelShowTarget").Controls.OfType<ImageViewer>().First());
 				Assert.True(view.WaitFor(() => view.Texts(first)[1] == "Age 12"));

@@ -93,30 +93,35 @@ namespace Thermal.Tests
 		}
 
 		// a <tt:stream> document: a 32-byte header with the frame number at byte 16, a body and the tail
-		public static string Stream(int codec, int frameNumber, string body)
+		public static string Stream(int codec, int frameNumber, string body, int headerLength = 32)
 		{
-			byte[] header = new byte[32];
+			byte[] header = new byte[headerLength];
 			BitConverter.GetBytes(frameNumber).CopyTo(header, 16);
 			return Document("stream", header.Concat(Encoding.ASCII.GetBytes(body + Tail(codec, frameNumber))).ToArray());
 		}
 
-		// a <tt:pic> document with one face: the 32 and 28-byte headers, the face's header with its
-		// attributes ((type << 24) | value) and the JPEG
-		public static string Pic(params int[] attributes)
+		// a <tt:pic> document with faces: the 32 and 28-byte headers, each face's header with its
+		// attributes ((type << 24) | value), then the faces' JPEGs, 48 pixels wide and 8 more each face
+		public static string Pic(params int[][] faces)
 		{
-			byte[] jpeg;
-			using (Bitmap face = new Bitmap(48, 56))
-			using (MemoryStream stream = new MemoryStream())
+			byte[][] jpegs = new byte[faces.Length][];
+			List<int> faceHeaders = new List<int>();
+			for (int i = 0; i < faces.Length; i++)
 			{
-				Graphics.FromImage(face).Clear(Color.Peru);
-				face.Save(stream, ImageFormat.Jpeg);
-				jpeg = stream.ToArray();
+				using (Bitmap face = new Bitmap(48 + 8 * i, 56))
+				using (MemoryStream stream = new MemoryStream())
+				{
+					Graphics.FromImage(face).Clear(Color.Peru);
+					face.Save(stream, ImageFormat.Jpeg);
+					jpegs[i] = stream.ToArray();
+				}
+				int[] faceHeader = new int[5 + 32];
+				new[] { 148, jpegs[i].Length, 48 + 8 * i, 56, faces[i].Length }.CopyTo(faceHeader, 0);
+				faces[i].CopyTo(faceHeader, 5);
+				faceHeaders.AddRange(faceHeader);
 			}
-			int[] faceHeader = new int[5 + 32];
-			new[] { 148, jpeg.Length, 48, 56, attributes.Length }.CopyTo(faceHeader, 0);
-			attributes.CopyTo(faceHeader, 5);
-			byte[] data = new byte[32].Concat(BitConverter.GetBytes(1)).Concat(new byte[24])
-				.Concat(faceHeader.SelectMany(BitConverter.GetBytes)).Concat(jpeg).ToArray();
+			byte[] data = new byte[32].Concat(BitConverter.GetBytes(faces.Length)).Concat(new byte[24])
+				.Concat(faceHeaders.SelectMany(BitConverter.GetBytes)).Concat(jpegs.SelectMany(jpeg => jpeg)).ToArray();
 			return Document("pic", data);
 		}
 

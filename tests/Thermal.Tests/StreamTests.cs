@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
@@ -88,6 +89,41 @@ namespace Thermal.Tests
 				Assert.Equal(0, BitConverter.ToInt32(frame, 16));
 				Assert.Equal(Payload(Frame(H265, number)), Payload(frame));
 				Assert.Equal(frame.Length - 32, BitConverter.ToInt32(frame, 20));
+			}
+		}
+
+		[Fact]
+		public void MainCameraWithoutMetadataPlays()
+		{
+			Site site = new Site();
+			File.WriteAllText(site.SiteFile, File.ReadAllText(site.SiteFile).Replace(" related='7a1f0c52-0000-4000-8000-000000000002'", ""));
+			using (View view = new View(site))
+			{
+				view.Site.WriteCamera("visible", H264, 1);
+				view.Click("buttonSelectCamera");
+				view.Pick("Visible camera");
+				view.Pick(null, cancel: true);
+				Assert.True(view.WaitFor(() => view.HandledFrames(0).Count > 5, 20));
+			}
+		}
+
+		[Fact]
+		public void FramesWhoseMergeFailsArePassedOnWithTheirOwnHeader()
+		{
+			using (View view = new View())
+			{
+				// the metadata tail right after the frame's header, and metadata too short to merge
+				view.Site.WriteFrames("visible.frames", Enumerable.Range(1, 25).Select(n => Frame(H264, n).Take(32).Concat(Frame(H264, n).Skip(37)).ToArray()));
+				view.Site.WriteDocuments("visible.meta", Enumerable.Range(1, 25).Select(n => Stream(H264, n, "", headerLength: 31)));
+				view.Click("buttonSelectCamera");
+				view.Pick("Visible camera");
+				view.Pick(null, cancel: true);
+				Assert.True(view.WaitFor(() => view.HandledFrames(0).Count > 100, 20));
+
+				byte[] frame = view.HandledFrames(0).Last();
+				int number = int.Parse(Encoding.ASCII.GetString(frame, 32 + 8, 18));
+				Assert.Equal(0, BitConverter.ToInt32(frame, 16));
+				Assert.Equal(Payload(Frame(H264, number)).Skip(5), Payload(frame));
 			}
 		}
 
