@@ -121,9 +121,16 @@ namespace Thermal.Tests
 			return frames;
 		}
 
+		// under Mono the X server's late answer to a layout can undo the next one: let it come first
+		public void Settle()
+		{
+			Thread.Sleep(500);
+		}
+
 		// a user's double-click or press, as the window system hands it to the control
 		public void Mouse(Control control, string handler, int clicks)
 		{
+			Settle();
 			Run(() => typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance)
 				.Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, clicks, 5, 5, 0) }));
 		}

@@ -36,6 +36,7 @@ namespace Thermal.Tests
 				Panel video = view.Find<Panel>("panelVideo"), one = view.Find<Panel>("panelVideo1"), two = view.Find<Panel>("panelVideo2");
 				view.Run(() => view.Find<RadioButton>("radioButtonSingleFrame").PerformClick());
 				Assert.True(view.Run(() => !two.Visible && one.Bounds == video.ClientRectangle));
+				view.Settle();
 				view.Run(() => view.Find<RadioButton>("radioButtonDoubleChannel").PerformClick());
 				Assert.True(view.Run(() => two.Visible && one.Visible && one.Right < two.Left && one.Width == two.Width && two.Right <= video.Width));
 
