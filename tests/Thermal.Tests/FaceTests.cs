@@ -17,11 +17,12 @@ namespace Thermal.Tests
 				Attr(EnumFaceAttrInfo.ATTR_ABNORMAL_ALARM, alarm) }.Concat(more).ToArray();
 		}
 
-		// the thermal camera's metadata delivers the faces once, then nothing for a while
+		// the thermal camera's metadata delivers the faces once, then nothing for a while; a second of
+		// nothing before them, as the first 40 ms slot may end before LiveModeStart lets records through
 		private static View ViewWithFaces(params string[] faces)
 		{
 			View view = new View();
-			view.Site.WriteDocuments("thermal.meta", new[] { Nothing }.Concat(faces).Concat(Enumerable.Repeat(Nothing, 250)));
+			view.Site.WriteDocuments("thermal.meta", Enumerable.Repeat(Nothing, 25).Concat(faces).Concat(Enumerable.Repeat(Nothing, 250)));
 			view.Click("buttonSelectThermalCamera");
 			view.Pick("Thermal camera");
 			return view;
