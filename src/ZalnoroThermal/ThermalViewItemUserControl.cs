@@ -134,6 +134,9 @@ namespace Thermal
 
 			m_Players.InitPlayers();
 
+			//the live threads log each frame and metadata record there from the first one on
+			Directory.CreateDirectory(@".\temp");
+
 			int iRes = 0;
 
 			iRes = m_PlayHelper.m_CreateSystem(new IntPtr(0));
@@ -465,7 +468,6 @@ namespace Thermal
 				}
 
 				datastring.Append("\n");
-				Directory.CreateDirectory(@".\temp");
 				File.AppendAllText(@".\temp\logdata_" + iIndex, datastring.ToString());
 			}
 		}
@@ -773,7 +775,6 @@ namespace Thermal
 							datastring.Append(string.Format("{0:X2} ", data[i]));
 						}
 						datastring.Append("\n");
-						Directory.CreateDirectory(@".\temp");
 						File.AppendAllText(@".\temp\log_metadata_" + iIndex, datastring.ToString());
 					}
 				}
