@@ -58,14 +58,15 @@ namespace Thermal.Tests
 		[Fact]
 		public void HighTemperatureShowsTheAlarmOnBothPanelsAndHidesIt()
 		{
-			using (View view = ViewWithFaces(Pic(Face(40, EnumAttrSexName.Male, EnumAttrCommonName.No, 3850, EnumAttrTemUnit.ATTR_TEMUNIT_Centigrade, 1))))
+			string feverish = Pic(Face(40, EnumAttrSexName.Male, EnumAttrCommonName.No, 3850, EnumAttrTemUnit.ATTR_TEMUNIT_Centigrade, 1));
+			using (View view = ViewWithFaces(feverish))
 			{
 				Assert.True(AlarmShown(view, true));
 				Assert.True(AlarmShown(view, false));
 			}
 
 			// closed while the alarm shows: the alarm's end finds no view item to hide it on, and the process goes on
-			View closed = ViewWithFaces(Pic(Face(40, EnumAttrSexName.Male, EnumAttrCommonName.No, 3850, EnumAttrTemUnit.ATTR_TEMUNIT_Centigrade, 1)));
+			View closed = ViewWithFaces(feverish);
 			Assert.True(AlarmShown(closed, true));
 			closed.Dispose();
 			Thread.Sleep(4000);

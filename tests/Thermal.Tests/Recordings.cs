@@ -108,7 +108,8 @@ namespace Thermal.Tests
 			List<int> faceHeaders = new List<int>();
 			for (int i = 0; i < faces.Length; i++)
 			{
-				using (Bitmap face = new Bitmap(48 + 8 * i, 56))
+				int width = 48 + 8 * i;
+				using (Bitmap face = new Bitmap(width, 56))
 				using (MemoryStream stream = new MemoryStream())
 				{
 					Graphics.FromImage(face).Clear(Color.Peru);
@@ -116,7 +117,7 @@ namespace Thermal.Tests
 					jpegs[i] = stream.ToArray();
 				}
 				int[] faceHeader = new int[5 + 32];
-				new[] { 148, jpegs[i].Length, 48 + 8 * i, 56, faces[i].Length }.CopyTo(faceHeader, 0);
+				new[] { 148, jpegs[i].Length, width, 56, faces[i].Length }.CopyTo(faceHeader, 0);
 				faces[i].CopyTo(faceHeader, 5);
 				faceHeaders.AddRange(faceHeader);
 			}

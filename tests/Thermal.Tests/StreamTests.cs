@@ -30,6 +30,14 @@ namespace Thermal.Tests
 			return view;
 		}
 
+		// "Select camera": the visible camera, and no thermal camera
+		private static void SelectVisibleCameraAlone(View view)
+		{
+			view.Click("buttonSelectCamera");
+			view.Pick("Visible camera");
+			view.Pick(null, cancel: true);
+		}
+
 		private static byte[] Payload(byte[] frame)
 		{
 			return frame.Skip(32).ToArray();
@@ -100,9 +108,7 @@ namespace Thermal.Tests
 			using (View view = new View(site))
 			{
 				view.Site.WriteCamera("visible", H264, 1);
-				view.Click("buttonSelectCamera");
-				view.Pick("Visible camera");
-				view.Pick(null, cancel: true);
+				SelectVisibleCameraAlone(view);
 				Assert.True(view.WaitFor(() => view.HandledFrames(0).Count > 5, 20));
 			}
 		}
@@ -115,9 +121,7 @@ namespace Thermal.Tests
 				// the metadata tail right after the frame's header, and metadata too short to merge
 				view.Site.WriteFrames("visible.frames", Enumerable.Range(1, 25).Select(n => Frame(H264, n).Take(32).Concat(Frame(H264, n).Skip(37)).ToArray()));
 				view.Site.WriteDocuments("visible.meta", Enumerable.Range(1, 25).Select(n => Stream(H264, n, "", headerLength: 31)));
-				view.Click("buttonSelectCamera");
-				view.Pick("Visible camera");
-				view.Pick(null, cancel: true);
+				SelectVisibleCameraAlone(view);
 				Assert.True(view.WaitFor(() => view.HandledFrames(0).Count > 100, 20));
 
 				byte[] frame = view.HandledFrames(0).Last();
