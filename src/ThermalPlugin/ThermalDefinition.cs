@@ -8,9 +8,9 @@ namespace Thermal
 {
     public class ThermalDefinition : PluginDefinition
     {
-        internal static Guid ABCPluginId = new Guid("5b1c3a2e-7d4f-4e8a-9c61-0f2d8b7a4e11");
-        internal static Guid ABCKind = new Guid("5b1c3a2e-7d4f-4e8a-9c61-0f2d8b7a4e12");
-        internal static Guid ABCViewItemPlugin = new Guid("5b1c3a2e-7d4f-4e8a-9c61-0f2d8b7a4e13");
+        internal static Guid ThermalPluginId = new Guid("5b1c3a2e-7d4f-4e8a-9c61-0f2d8b7a4e11");
+        internal static Guid ThermalKind = new Guid("5b1c3a2e-7d4f-4e8a-9c61-0f2d8b7a4e12");
+        internal static Guid ThermalViewItemPluginId = new Guid("5b1c3a2e-7d4f-4e8a-9c61-0f2d8b7a4e13");
 
         // No art exists for the tree node: a blank placeholder
         internal static Image TreeNodeImage = new Bitmap(16, 16);
@@ -19,7 +19,7 @@ namespace Thermal
 
         public override Guid Id
         {
-            get { return ABCPluginId; }
+            get { return ThermalPluginId; }
         }
 
         public override string Name

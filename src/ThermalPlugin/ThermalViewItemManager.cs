@@ -22,7 +22,7 @@ namespace Thermal
         {
             String selectedguidStr = GetProperty("SelectedGUID");
 
-            _configItems = VideoOS.Platform.Configuration.Instance.GetItemConfigurations(ThermalDefinition.ABCPluginId, null, ThermalDefinition.ABCKind);
+            _configItems = VideoOS.Platform.Configuration.Instance.GetItemConfigurations(ThermalDefinition.ThermalPluginId, null, ThermalDefinition.ThermalKind);
 
             if ((selectedguidStr != null) && (_configItems != null))
             {

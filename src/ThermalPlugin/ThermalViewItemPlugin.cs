@@ -22,7 +22,7 @@ namespace Thermal
 
         public override Guid Id
         {
-            get { return ThermalDefinition.ABCViewItemPlugin; }
+            get { return ThermalDefinition.ThermalViewItemPluginId; }
         }
 
         // Icon used in toolbox (for the thermal view item)
