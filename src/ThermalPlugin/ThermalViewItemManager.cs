@@ -10,8 +10,8 @@ namespace Thermal
 {
     public class ThermalViewItemManager : ViewItemManager
     {
-        private Guid _someid;
-        private string _someName;
+        private Guid _selectedConfigItemId;
+        private string _selectedConfigItemName;
         private List<Item> _configItems;
 
         public ThermalViewItemManager() : base("ThermalViewItemManager")
@@ -26,7 +26,7 @@ namespace Thermal
 
             if ((selectedguidStr != null) && (_configItems != null))
             {
-                SomeId = new Guid(selectedguidStr);
+                SelectedConfigItemId = new Guid(selectedguidStr);
             }
         }
 
@@ -40,20 +40,20 @@ namespace Thermal
             get { return _configItems; }
         }
 
-        public Guid SomeId
+        public Guid SelectedConfigItemId
         {
-            get { return _someid; }
+            get { return _selectedConfigItemId; }
             set
             {
-                _someid = value;
-                SetProperty("SelectedGUID", _someid.ToString());
+                _selectedConfigItemId = value;
+                SetProperty("SelectedGUID", _selectedConfigItemId.ToString());
                 if (_configItems != null)
                 {
                     foreach (Item item in _configItems)
                     {
-                        if (item.FQID.ObjectId == _someid)
+                        if (item.FQID.ObjectId == _selectedConfigItemId)
                         {
-                            SomeName = item.Name;
+                            SelectedConfigItemName = item.Name;
                         }
                     }
                 }
@@ -61,12 +61,12 @@ namespace Thermal
             }
         }
 
-        public string SomeName
+        public string SelectedConfigItemName
         {
-            get { return _someName; }
+            get { return _selectedConfigItemName; }
             set
             {
-                _someName = value;
+                _selectedConfigItemName = value;
             }
         }
 

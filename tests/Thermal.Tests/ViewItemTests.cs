@@ -83,8 +83,8 @@ namespace Thermal.Tests
 				using (View view = new View(site))
 				{
 					ThermalViewItemManager manager = (ThermalViewItemManager)view.Host.Manager;
-					Assert.Equal(new Guid(id), manager.SomeId);
-					Assert.Equal(id == Site.ConfigItemId ? "Thermal settings" : null, manager.SomeName);
+					Assert.Equal(new Guid(id), manager.SelectedConfigItemId);
+					Assert.Equal(id == Site.ConfigItemId ? "Thermal settings" : null, manager.SelectedConfigItemName);
 					Assert.Equal("SelectedGUID=" + id, File.ReadAllText(properties).Trim());
 				}
 			}
