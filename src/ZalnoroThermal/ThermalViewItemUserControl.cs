@@ -94,7 +94,7 @@ namespace Thermal
 		private Item _selectedMetadataItem = null;
 		private Item _selectedMetadataItem2 = null;
 		private RawLiveSource[] tempRawLiveSource = new RawLiveSource[2];
-		private int[] iHistotyIndex = new int[2];
+		private int[] iHistoryIndex = new int[2];
 		private FacePicFileStruct[] arrHistoryInfo = null;
 		private bool[] m_bFullScreen = new bool[4];
 		private int[] iFrameCountInFiveSeconds = new int[2];
@@ -106,7 +106,7 @@ namespace Thermal
 		private System.Windows.Forms.OpenFileDialog openFileDialog = new System.Windows.Forms.OpenFileDialog();
 		private System.ComponentModel.IContainer components = null;
 
-		private static object obj = new object();
+		private static object listFacePicLock = new object();
 		private delegate void dePlayEndClient(int _iID);
 
 
@@ -187,7 +187,7 @@ namespace Thermal
 
 			radioButtonDoubleChannel.Checked = true;
 
-			timerRefreshImglist.Elapsed += new System.Timers.ElapsedEventHandler(TimerRfimg_Elapsed);
+			timerRefreshImglist.Elapsed += new System.Timers.ElapsedEventHandler(TimerRefreshImglist_Elapsed);
 			timerRefreshImglist.Interval = 500;
 
 			timerRefreshImglist.Start();
@@ -590,28 +590,28 @@ namespace Thermal
 						byte[] headFace = new byte[28];
 						Array.Copy(picData, 32, headFace, 0, 28);
 						object tempTest = ByteToStruct(headFace, typeof(STRUCT_Face));
-						STRUCT_Face stGetFaceXml = (STRUCT_Face)tempTest;
+						STRUCT_Face stFaceHeader = (STRUCT_Face)tempTest;
 
 						//foreach face
 						int iJpegOffset = 0;
-						for (int temp = 0; temp < stGetFaceXml.m_iFaceDetecNum; temp++)
+						for (int iFace = 0; iFace < stFaceHeader.m_iFaceDetecNum; iFace++)
 						{
 							tagInnerFaceJpeg tagInnerFaceJpg = new tagInnerFaceJpeg();
 							byte[] bytInnerFaceJpgHeader = new byte[Marshal.SizeOf(tagInnerFaceJpg)];
-							Array.Copy(picData, 60 + temp * Marshal.SizeOf(tagInnerFaceJpg), bytInnerFaceJpgHeader, 0, Marshal.SizeOf(tagInnerFaceJpg));
+							Array.Copy(picData, 60 + iFace * Marshal.SizeOf(tagInnerFaceJpg), bytInnerFaceJpgHeader, 0, Marshal.SizeOf(tagInnerFaceJpg));
 
 							object objInnerFaceJpgHeader = ByteToStruct(bytInnerFaceJpgHeader, typeof(tagInnerFaceJpeg));
 							tagInnerFaceJpg = (tagInnerFaceJpeg)objInnerFaceJpgHeader;
 
 							byte[] faceBuffer = new byte[tagInnerFaceJpg.m_iJpegLen];
-							Array.Copy(picData, 60 + tagInnerFaceJpg.m_iDataLen * stGetFaceXml.m_iFaceDetecNum + iJpegOffset, faceBuffer, 0, tagInnerFaceJpg.m_iJpegLen);
+							Array.Copy(picData, 60 + tagInnerFaceJpg.m_iDataLen * stFaceHeader.m_iFaceDetecNum + iJpegOffset, faceBuffer, 0, tagInnerFaceJpg.m_iJpegLen);
 							iJpegOffset += tagInnerFaceJpg.m_iJpegLen;
 							if (!Directory.Exists(g_strPicStreamDir))
 							{
 								Directory.CreateDirectory(g_strPicStreamDir);
 							}
 							//save file
-							String filename = g_strPicStreamDir + DateTime.Now.ToString("yyyyMMddHHmmssfff ") + temp + ".jpg";
+							String filename = g_strPicStreamDir + DateTime.Now.ToString("yyyyMMddHHmmssfff ") + iFace + ".jpg";
 							File.WriteAllBytes(filename, faceBuffer);
 
 							FacePicFileStruct stSaveInfo = new FacePicFileStruct();
@@ -708,7 +708,7 @@ namespace Thermal
 							}
 
 							System.Console.WriteLine(strFaceInfo);
-							lock (obj)
+							lock (listFacePicLock)
 							{
 								listFacePic.Add(stSaveInfo);
 							}
@@ -786,18 +786,18 @@ namespace Thermal
 		{
 			Regex regPic = new Regex("<tt:stream>");
 			Regex regData = new Regex("<tt:Data Value=\"(\\S+)\">");
-			Match matData = regPic.Match(metadataXml);
-			Match matEnd = regData.Match(metadataXml);
-			byte[] guid = null;
+			Match matStream = regPic.Match(metadataXml);
+			Match matData = regData.Match(metadataXml);
+			byte[] data = null;
 			try
 			{
-				guid = Convert.FromBase64String(matEnd.Groups[1].ToString());
+				data = Convert.FromBase64String(matData.Groups[1].ToString());
 			}
 			catch (Exception ex)
 			{
 				Debug.Write(ex);
 			}
-			return guid;
+			return data;
 		}
 
 		private void OnLiveStatusEvent(MetadataLiveSource arg1, LiveStatusEventArgs arg2)
@@ -934,24 +934,24 @@ namespace Thermal
 					return;
 				}
 
-				tagDrawEnable tagDiant = new tagDrawEnable();
-				tagDiant.iSize = 0;
-				tagDiant.iType = 0;
-				tagDiant.iEnable = 1;
-				tagDiant.iSize = Marshal.SizeOf(tagDiant);
-				IntPtr structPtr = Marshal.AllocCoTaskMem(Marshal.SizeOf(tagDiant));
-				Marshal.StructureToPtr(tagDiant, structPtr, true);
-				m_PlayHelper.m_VODPlayerControl(m_Players.m_iArrID[iIndex], CTRL_DRAW_FACE_PARAM, structPtr, Marshal.SizeOf(tagDiant), new IntPtr(0));
+				tagDrawEnable drawEnable = new tagDrawEnable();
+				drawEnable.iSize = 0;
+				drawEnable.iType = 0;
+				drawEnable.iEnable = 1;
+				drawEnable.iSize = Marshal.SizeOf(drawEnable);
+				IntPtr structPtr = Marshal.AllocCoTaskMem(Marshal.SizeOf(drawEnable));
+				Marshal.StructureToPtr(drawEnable, structPtr, true);
+				m_PlayHelper.m_VODPlayerControl(m_Players.m_iArrID[iIndex], CTRL_DRAW_FACE_PARAM, structPtr, Marshal.SizeOf(drawEnable), new IntPtr(0));
 				Marshal.FreeCoTaskMem(structPtr);
 
-				tagDiant = new tagDrawEnable();
-				tagDiant.iSize = 0;
-				tagDiant.iType = (int)EM_PLAYER_CONTROL.CTRL_DRAW_MOTION_RECT;
-				tagDiant.iEnable = 1;
-				tagDiant.iSize = Marshal.SizeOf(tagDiant);
-				structPtr = Marshal.AllocCoTaskMem(Marshal.SizeOf(tagDiant));
-				Marshal.StructureToPtr(tagDiant, structPtr, true);
-				m_PlayHelper.m_VODPlayerControl(m_Players.m_iArrID[iIndex], CTRL_DRAW_FACE_PARAM, structPtr, Marshal.SizeOf(tagDiant), new IntPtr(0));
+				drawEnable = new tagDrawEnable();
+				drawEnable.iSize = 0;
+				drawEnable.iType = (int)EM_PLAYER_CONTROL.CTRL_DRAW_MOTION_RECT;
+				drawEnable.iEnable = 1;
+				drawEnable.iSize = Marshal.SizeOf(drawEnable);
+				structPtr = Marshal.AllocCoTaskMem(Marshal.SizeOf(drawEnable));
+				Marshal.StructureToPtr(drawEnable, structPtr, true);
+				m_PlayHelper.m_VODPlayerControl(m_Players.m_iArrID[iIndex], CTRL_DRAW_FACE_PARAM, structPtr, Marshal.SizeOf(drawEnable), new IntPtr(0));
 				Marshal.FreeCoTaskMem(structPtr);
 
 				Rectangle tempRect = new Rectangle();
@@ -1038,25 +1038,25 @@ namespace Thermal
 						}
 						else if (1 == iIndex)
 						{
-							//The left player already played longer than right player, hold if left too fast
+							//The thermal player may run ahead of the main player: hold it while it is too far ahead
 
 							while (m_Players.m_qFrameWithMeta[1].Count > 0)
 							{
-								byte[] dataWithMetaLeft = m_Players.m_qFrameWithMeta[1].ElementAt(0);
+								byte[] dataWithMetaThermal = m_Players.m_qFrameWithMeta[1].ElementAt(0);
 
-								int iFrameNoLeft = (int)BitConverter.ToInt32(dataWithMetaLeft, 16);
+								int iFrameNoThermal = (int)BitConverter.ToInt32(dataWithMetaThermal, 16);
 
-								byte[] dataWithMetaRight = null;
+								byte[] dataWithMetaMain = null;
 								if (m_Players.m_qFrameWithMeta[0].Count > 0)
-									dataWithMetaRight = m_Players.m_qFrameWithMeta[0].ElementAt(0);
+									dataWithMetaMain = m_Players.m_qFrameWithMeta[0].ElementAt(0);
 
-								int iFrameNoRight = dataWithMetaRight == null ? 0 : (int)BitConverter.ToInt32(dataWithMetaRight, 16);
+								int iFrameNoMain = dataWithMetaMain == null ? 0 : (int)BitConverter.ToInt32(dataWithMetaMain, 16);
 
-								if (iFrameNoLeft <= iFrameNoRight + 50)
+								if (iFrameNoThermal <= iFrameNoMain + 50)
 								{
-									dataWithMetaLeft = m_Players.m_qFrameWithMeta[iIndex].Dequeue();
+									dataWithMetaThermal = m_Players.m_qFrameWithMeta[iIndex].Dequeue();
 
-									int iRet1 = m_PlayHelper.m_PutFrameToPlayer(m_Players.m_iArrID[iIndex], dataWithMetaLeft, dataWithMetaLeft.Length);
+									int iRet1 = m_PlayHelper.m_PutFrameToPlayer(m_Players.m_iArrID[iIndex], dataWithMetaThermal, dataWithMetaThermal.Length);
 									try
 									{
 										if (!Directory.Exists(@".\temp"))
@@ -1065,12 +1065,12 @@ namespace Thermal
 										}
 										FileStream fs = System.IO.File.OpenWrite(@".\temp\stream_handled_" + iIndex);
 										long len = fs.Length;
-										fs.SetLength(fs.Length + dataWithMetaLeft.Length);
+										fs.SetLength(fs.Length + dataWithMetaThermal.Length);
 										fs.Position = len;
 
-										for (int i = 0; i < dataWithMetaLeft.Length; i++)
+										for (int i = 0; i < dataWithMetaThermal.Length; i++)
 										{
-											fs.WriteByte(dataWithMetaLeft[i]);
+											fs.WriteByte(dataWithMetaThermal[i]);
 										}
 										fs.Close();
 									}
@@ -1081,10 +1081,10 @@ namespace Thermal
 
 
 								}
-								else if (iFrameNoRight == 0)
+								else if (iFrameNoMain == 0)
 								{
-									dataWithMetaLeft = m_Players.m_qFrameWithMeta[iIndex].Dequeue();
-									int iRet1 = m_PlayHelper.m_PutFrameToPlayer(m_Players.m_iArrID[iIndex], dataWithMetaLeft, dataWithMetaLeft.Length);
+									dataWithMetaThermal = m_Players.m_qFrameWithMeta[iIndex].Dequeue();
+									int iRet1 = m_PlayHelper.m_PutFrameToPlayer(m_Players.m_iArrID[iIndex], dataWithMetaThermal, dataWithMetaThermal.Length);
 									try
 									{
 										if (!Directory.Exists(@".\temp"))
@@ -1093,12 +1093,12 @@ namespace Thermal
 										}
 										FileStream fs = System.IO.File.OpenWrite(@".\temp\stream_handled_" + iIndex);
 										long len = fs.Length;
-										fs.SetLength(fs.Length + dataWithMetaLeft.Length);
+										fs.SetLength(fs.Length + dataWithMetaThermal.Length);
 										fs.Position = len;
 
-										for (int i = 0; i < dataWithMetaLeft.Length; i++)
+										for (int i = 0; i < dataWithMetaThermal.Length; i++)
 										{
-											fs.WriteByte(dataWithMetaLeft[i]);
+											fs.WriteByte(dataWithMetaThermal[i]);
 										}
 										fs.Close();
 									}
@@ -1134,31 +1134,31 @@ namespace Thermal
 				Array.Copy(metaData, metaData.Length - tailLength, metaDataTail, 0, tailLength);
 				//try to check if content data include tail data
 				int matchCount = metaData.Length > 512 ? 512 : metaData.Length;
-				int iContentStrart = 0;
+				int iContentStart = 0;
 				for (int j = 0; j < contentData.Length; j++)
 				{
 
-					if (contentData[j] == metaDataTail[iContentStrart])
+					if (contentData[j] == metaDataTail[iContentStart])
 					{
-						iContentStrart++;
+						iContentStart++;
 					}
-					else if (iContentStrart == 4)
+					else if (iContentStart == 4)
 					{
-						iContentStrart++;
+						iContentStart++;
 					}
 					//ignore two bits <tt:pts> </tt:pts>
-					else if ((iContentStrart == 5 || iContentStrart == 0) && tailLength == 28)
+					else if ((iContentStart == 5 || iContentStart == 0) && tailLength == 28)
 					{
-						iContentStrart++;
+						iContentStart++;
 					}
 					else
 					{
-						j = j - iContentStrart;
-						iContentStrart = 0;
+						j = j - iContentStart;
+						iContentStart = 0;
 					}
 
 
-					if (iContentStrart >= tailLength)
+					if (iContentStart >= tailLength)
 					{
 						hitFlag = true;
 						break;
@@ -1303,7 +1303,7 @@ namespace Thermal
 			Array.Copy(newData, 0, bytes, 0, 32);
 		}
 
-		private byte[] TransFrameWithMetaData_H264(int iIndex, byte[] data, byte[] metedata)
+		private byte[] TransFrameWithMetaData_H264(int iIndex, byte[] data, byte[] metadata)
 		{
 			byte[] perData = new byte[32];
 			Array.Copy(data, 0, perData, 0, 32);
@@ -1343,12 +1343,12 @@ namespace Thermal
 			Array.Copy(newData, 0, data, 0, 32);
 
 
-			byte[] newFullData = new byte[(metedata.Length + data.Length - 32 - 35)];
+			byte[] newFullData = new byte[(metadata.Length + data.Length - 32 - 35)];
 
 			Array.Copy(data, 0, newFullData, 0, 32);
-			Array.Copy(metedata, 16, newFullData, 16, 4);
-			Array.Copy(metedata, 32, newFullData, 32, metedata.Length - 32 - 35);
-			Array.Copy(data, 32, newFullData, metedata.Length - 35, data.Length - 32);
+			Array.Copy(metadata, 16, newFullData, 16, 4);
+			Array.Copy(metadata, 32, newFullData, 32, metadata.Length - 32 - 35);
+			Array.Copy(data, 32, newFullData, metadata.Length - 35, data.Length - 32);
 
 			byte[] bytesPackLength = BitConverter.GetBytes(newFullData.Length - 32);
 			Array.Copy(bytesPackLength, 0, newFullData, 20, 4);
@@ -1359,7 +1359,7 @@ namespace Thermal
 			return newFullData;
 		}
 
-		private byte[] TransFrameWithMetaData_H265(int iIndex, byte[] data, byte[] metedata)
+		private byte[] TransFrameWithMetaData_H265(int iIndex, byte[] data, byte[] metadata)
 		{
 			byte[] perData = new byte[32];
 			Array.Copy(data, 0, perData, 0, 32);
@@ -1401,7 +1401,7 @@ namespace Thermal
 			byte[] newFullData = new byte[(data.Length)];
 
 			Array.Copy(data, 0, newFullData, 0, 32);
-			Array.Copy(metedata, 16, newFullData, 16, 4);
+			Array.Copy(metadata, 16, newFullData, 16, 4);
 			Array.Copy(data, 32, newFullData, 32, data.Length - 32);
 
 
@@ -1471,7 +1471,7 @@ namespace Thermal
 		{
 		}
 
-		private void TimerRfimg_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
+		private void TimerRefreshImglist_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
 		{
 			RefreshImageList();
 		}
@@ -1479,7 +1479,7 @@ namespace Thermal
 		private void RefreshImageList()
 		{
 			List<FacePicFileStruct> arrInfo;
-			lock (obj)
+			lock (listFacePicLock)
 			{
 				if (listFacePic.Count() > 510)
 				{
@@ -1991,14 +1991,14 @@ namespace Thermal
 					}
 				}
 
-				lock (obj)
+				lock (listFacePicLock)
 				{
 					arrHistoryInfo = listFacePic.ToArray();
 				}
 				Array.Reverse(arrHistoryInfo);
-				iHistotyIndex[0] = 1;
-				iHistotyIndex[1] = (arrHistoryInfo.Length - 1) / 10 + 1;
-				labelSubPageInfo.Text = String.Format("{0}/{1}", iHistotyIndex[0], iHistotyIndex[1]);
+				iHistoryIndex[0] = 1;
+				iHistoryIndex[1] = (arrHistoryInfo.Length - 1) / 10 + 1;
+				labelSubPageInfo.Text = String.Format("{0}/{1}", iHistoryIndex[0], iHistoryIndex[1]);
 
 				FacePicFileStruct[] arrInfo = new FacePicFileStruct[10];
 
@@ -2038,7 +2038,7 @@ namespace Thermal
 
 		private void buttonPre_Click(object sender, EventArgs e)
 		{
-			if (iHistotyIndex[0] > 1)
+			if (iHistoryIndex[0] > 1)
 			{
 				for (int i = 0; i < panelHistoryInfo.Controls.Count; i++)
 				{
@@ -2056,20 +2056,20 @@ namespace Thermal
 						}));
 					}
 				}
-				iHistotyIndex[0] = iHistotyIndex[0] - 1;
-				labelSubPageInfo.Text = String.Format("{0}/{1}", iHistotyIndex[0], iHistotyIndex[1]);
+				iHistoryIndex[0] = iHistoryIndex[0] - 1;
+				labelSubPageInfo.Text = String.Format("{0}/{1}", iHistoryIndex[0], iHistoryIndex[1]);
 
 				FacePicFileStruct[] arrInfo = null;
-				if (arrHistoryInfo.Length > iHistotyIndex[0] * 10)
+				if (arrHistoryInfo.Length > iHistoryIndex[0] * 10)
 				{
 					arrInfo = new FacePicFileStruct[10];
-					Array.Copy(arrHistoryInfo, (iHistotyIndex[0] * 10 - 10), arrInfo, 0, 10);
+					Array.Copy(arrHistoryInfo, (iHistoryIndex[0] * 10 - 10), arrInfo, 0, 10);
 				}
 				else
 				{
-					int len = arrHistoryInfo.Length + 10 - iHistotyIndex[0] * 10;
+					int len = arrHistoryInfo.Length + 10 - iHistoryIndex[0] * 10;
 					arrInfo = new FacePicFileStruct[len];
-					Array.Copy(arrHistoryInfo, (iHistotyIndex[0] * 10 - 10), arrInfo, 0, len);
+					Array.Copy(arrHistoryInfo, (iHistoryIndex[0] * 10 - 10), arrInfo, 0, len);
 				}
 
 				for (int i = 0; i < panelHistoryInfo.Controls.Count && i < arrInfo.Count(); i++)
@@ -2099,7 +2099,7 @@ namespace Thermal
 
 		private void buttonNext_Click(object sender, EventArgs e)
 		{
-			if (iHistotyIndex[0] < iHistotyIndex[1])
+			if (iHistoryIndex[0] < iHistoryIndex[1])
 			{
 				for (int i = 0; i < panelHistoryInfo.Controls.Count; i++)
 				{
@@ -2117,20 +2117,20 @@ namespace Thermal
 						}));
 					}
 				}
-				iHistotyIndex[0] = iHistotyIndex[0] + 1;
-				labelSubPageInfo.Text = String.Format("{0}/{1}", iHistotyIndex[0], iHistotyIndex[1]);
+				iHistoryIndex[0] = iHistoryIndex[0] + 1;
+				labelSubPageInfo.Text = String.Format("{0}/{1}", iHistoryIndex[0], iHistoryIndex[1]);
 
 				FacePicFileStruct[] arrInfo = null;
-				if (arrHistoryInfo.Length >= iHistotyIndex[0] * 10)
+				if (arrHistoryInfo.Length >= iHistoryIndex[0] * 10)
 				{
 					arrInfo = new FacePicFileStruct[10];
-					Array.Copy(arrHistoryInfo, (iHistotyIndex[0] * 10 - 10), arrInfo, 0, 10);
+					Array.Copy(arrHistoryInfo, (iHistoryIndex[0] * 10 - 10), arrInfo, 0, 10);
 				}
 				else
 				{
-					int len = arrHistoryInfo.Length - iHistotyIndex[0] * 10 + 10;
+					int len = arrHistoryInfo.Length - iHistoryIndex[0] * 10 + 10;
 					arrInfo = new FacePicFileStruct[len];
-					Array.Copy(arrHistoryInfo, (iHistotyIndex[0] * 10 - 10), arrInfo, 0, len);
+					Array.Copy(arrHistoryInfo, (iHistoryIndex[0] * 10 - 10), arrInfo, 0, len);
 				}
 
 				for (int i = 0; i < panelHistoryInfo.Controls.Count && i < arrInfo.Count(); i++)
