@@ -446,7 +446,7 @@ namespace Thermal
 			//if the right of the event, using the right of the source management object
 
 			int iIndex = 0;
-			if (sender as RawLiveSource == _rawLiveSource2)
+			if (sender == _rawLiveSource2)
 			{
 				iIndex = 1;
 			}
@@ -454,7 +454,7 @@ namespace Thermal
 			LiveSourceRawContent raw = (e as LiveContentRawEventArgs).LiveContent;
 			if (raw != null)
 			{
-				byte[] data = (e as LiveContentRawEventArgs).LiveContent.Content;
+				byte[] data = raw.Content;
 				m_Players.m_qFrame[iIndex].Enqueue(data);
 				Interlocked.Increment(ref m_Players.m_iCount[iIndex]);
 				iFrameCountInFiveSeconds[iIndex]++;
@@ -561,16 +561,13 @@ namespace Thermal
 			if (e.Content != null)
 			{
 				string content = e.Content.GetMetadataString();
-				Dictionary<string, string> dict = e.Properties;
 
 
 				Regex regPic = new Regex("<tt:pic>", RegexOptions.IgnoreCase);
 				if (regPic.IsMatch(content))
 				{
-					int length = content.Length;
-					Debug.Print(length.ToString());
+					Debug.Print(content.Length.ToString());
 					Regex regData = new Regex("<tt:Data Value=\"(\\S+)\">");
-					Match matPic = regPic.Match(content);
 					Match matData = regData.Match(content);
 					byte[] picData = null;
 					try
@@ -589,8 +586,7 @@ namespace Thermal
 
 						byte[] headFace = new byte[28];
 						Array.Copy(picData, 32, headFace, 0, 28);
-						object tempTest = ByteToStruct(headFace, typeof(STRUCT_Face));
-						STRUCT_Face stFaceHeader = (STRUCT_Face)tempTest;
+						STRUCT_Face stFaceHeader = (STRUCT_Face)ByteToStruct(headFace, typeof(STRUCT_Face));
 
 						//foreach face
 						int iJpegOffset = 0;
@@ -600,8 +596,7 @@ namespace Thermal
 							byte[] bytInnerFaceJpgHeader = new byte[Marshal.SizeOf(tagInnerFaceJpg)];
 							Array.Copy(picData, 60 + iFace * Marshal.SizeOf(tagInnerFaceJpg), bytInnerFaceJpgHeader, 0, Marshal.SizeOf(tagInnerFaceJpg));
 
-							object objInnerFaceJpgHeader = ByteToStruct(bytInnerFaceJpgHeader, typeof(tagInnerFaceJpeg));
-							tagInnerFaceJpg = (tagInnerFaceJpeg)objInnerFaceJpgHeader;
+							tagInnerFaceJpg = (tagInnerFaceJpeg)ByteToStruct(bytInnerFaceJpgHeader, typeof(tagInnerFaceJpeg));
 
 							byte[] faceBuffer = new byte[tagInnerFaceJpg.m_iJpegLen];
 							Array.Copy(picData, 60 + tagInnerFaceJpg.m_iDataLen * stFaceHeader.m_iFaceDetecNum + iJpegOffset, faceBuffer, 0, tagInnerFaceJpg.m_iJpegLen);
@@ -635,9 +630,9 @@ namespace Thermal
 								bytesInFaceAttr[6] = bytesFaceAttr[2];
 								FaceAttribute faceAttribute = (FaceAttribute)ByteToStruct(bytesInFaceAttr, typeof(FaceAttribute));
 
-								if (Enum.IsDefined(typeof(EnumFaceAttrInfo), (int)faceAttribute.iType))
+								if (Enum.IsDefined(typeof(EnumFaceAttrInfo), faceAttribute.iType))
 								{
-									strFaceInfo += Enum.GetName(typeof(EnumFaceAttrName), (int)faceAttribute.iType) + ":";
+									strFaceInfo += Enum.GetName(typeof(EnumFaceAttrName), faceAttribute.iType) + ":";
 								}
 								else
 								{
@@ -650,23 +645,23 @@ namespace Thermal
 										stSaveInfo.Age = faceAttribute.iValue.ToString();
 										break;
 									case (int)EnumFaceAttrInfo.ATTR_GENDER:
-										strFaceInfo += Enum.GetName(typeof(EnumAttrSexName), (int)faceAttribute.iValue);
+										strFaceInfo += Enum.GetName(typeof(EnumAttrSexName), faceAttribute.iValue);
 
-										stSaveInfo.Sex = Enum.GetName(typeof(EnumAttrSexName), (int)faceAttribute.iValue);
+										stSaveInfo.Sex = Enum.GetName(typeof(EnumAttrSexName), faceAttribute.iValue);
 										break;
 									case (int)EnumFaceAttrInfo.ATTR_MASK:
-										strFaceInfo += Enum.GetName(typeof(EnumAttrCommonName), (int)faceAttribute.iValue);
+										strFaceInfo += Enum.GetName(typeof(EnumAttrCommonName), faceAttribute.iValue);
 
-										stSaveInfo.Mask = Enum.GetName(typeof(EnumAttrCommonName), (int)faceAttribute.iValue);
+										stSaveInfo.Mask = Enum.GetName(typeof(EnumAttrCommonName), faceAttribute.iValue);
 										break;
 									case (int)EnumFaceAttrInfo.ATTR_GLASSES:
-										strFaceInfo += Enum.GetName(typeof(EnumAttrGlassesName), (int)faceAttribute.iValue);
+										strFaceInfo += Enum.GetName(typeof(EnumAttrGlassesName), faceAttribute.iValue);
 										break;
 									case (int)EnumFaceAttrInfo.ATTR_FACERACE:
-										strFaceInfo += Enum.GetName(typeof(EnumAttrRaceName), (int)faceAttribute.iValue);
+										strFaceInfo += Enum.GetName(typeof(EnumAttrRaceName), faceAttribute.iValue);
 										break;
 									case (int)EnumFaceAttrInfo.ATTR_EXPRESSION:
-										strFaceInfo += Enum.GetName(typeof(EnumAttrExpressionName), (int)faceAttribute.iValue);
+										strFaceInfo += Enum.GetName(typeof(EnumAttrExpressionName), faceAttribute.iValue);
 										break;
 									case (int)EnumFaceAttrInfo.ATTR_SMILE:
 										if (faceAttribute.iValue == 0)
@@ -784,9 +779,7 @@ namespace Thermal
 
 		private byte[] HandleMetadata(string metadataXml)
 		{
-			Regex regPic = new Regex("<tt:stream>");
 			Regex regData = new Regex("<tt:Data Value=\"(\\S+)\">");
-			Match matStream = regPic.Match(metadataXml);
 			Match matData = regData.Match(metadataXml);
 			byte[] data = null;
 			try
@@ -819,7 +812,7 @@ namespace Thermal
 				timerForLogInterval.Stop();
 
 			//停止播放
-			for (int i = 0; i < 4; ++i)
+			for (int i = 0; i < m_Players.GetPlayerCount(); ++i)
 			{
 				if (m_Players.m_iArrID[i] != -1)
 				{
@@ -1044,13 +1037,13 @@ namespace Thermal
 							{
 								byte[] dataWithMetaThermal = m_Players.m_qFrameWithMeta[1].ElementAt(0);
 
-								int iFrameNoThermal = (int)BitConverter.ToInt32(dataWithMetaThermal, 16);
+								int iFrameNoThermal = BitConverter.ToInt32(dataWithMetaThermal, 16);
 
 								byte[] dataWithMetaMain = null;
 								if (m_Players.m_qFrameWithMeta[0].Count > 0)
 									dataWithMetaMain = m_Players.m_qFrameWithMeta[0].ElementAt(0);
 
-								int iFrameNoMain = dataWithMetaMain == null ? 0 : (int)BitConverter.ToInt32(dataWithMetaMain, 16);
+								int iFrameNoMain = dataWithMetaMain == null ? 0 : BitConverter.ToInt32(dataWithMetaMain, 16);
 
 								if (iFrameNoThermal <= iFrameNoMain + 50)
 								{
@@ -1270,8 +1263,7 @@ namespace Thermal
 
 			byte[] newData = new byte[32];
 
-			byte[] bytesPackType = new byte[4];
-			bytesPackType = BitConverter.GetBytes(2);
+			byte[] bytesPackType = BitConverter.GetBytes(2);
 			Array.Reverse(bytesPackType);
 			Array.Copy(bytesPackType, 0, newData, 0, 4);
 
@@ -1285,10 +1277,7 @@ namespace Thermal
 			Array.Copy(bytesFrameIndex, 0, newData, 12, 4);
 
 
-			byte[] byFrameSeq = new byte[4];
-			Array.Copy(perData, 16, byFrameSeq, 0, 4);
-
-			byFrameSeq = BitConverter.GetBytes(0);//byte[] {0,0,0,0};
+			byte[] byFrameSeq = BitConverter.GetBytes(0);//byte[] {0,0,0,0};
 			Array.Copy(byFrameSeq, 0, newData, 16, 4);
 
 
@@ -1310,8 +1299,7 @@ namespace Thermal
 
 			byte[] newData = new byte[32];
 
-			byte[] bytesPackType = new byte[4];
-			bytesPackType = BitConverter.GetBytes(2);
+			byte[] bytesPackType = BitConverter.GetBytes(2);
 			Array.Reverse(bytesPackType);
 			Array.Copy(bytesPackType, 0, newData, 0, 4);
 
@@ -1325,10 +1313,7 @@ namespace Thermal
 			Array.Copy(bytesFrameIndex, 0, newData, 12, 4);
 
 
-			byte[] byFrameSeq = new byte[4];
-			Array.Copy(perData, 16, byFrameSeq, 0, 4);
-
-			byFrameSeq = BitConverter.GetBytes(0);//byte[] {0,0,0,0};
+			byte[] byFrameSeq = BitConverter.GetBytes(0);//byte[] {0,0,0,0};
 			Array.Copy(byFrameSeq, 0, newData, 16, 4);
 
 
@@ -1366,8 +1351,7 @@ namespace Thermal
 
 			byte[] newData = new byte[32];
 
-			byte[] bytesPackType = new byte[4];
-			bytesPackType = BitConverter.GetBytes(2);
+			byte[] bytesPackType = BitConverter.GetBytes(2);
 			Array.Reverse(bytesPackType);
 			Array.Copy(bytesPackType, 0, newData, 0, 4);
 
@@ -1381,10 +1365,7 @@ namespace Thermal
 			Array.Copy(bytesFrameIndex, 0, newData, 12, 4);
 
 
-			byte[] byFrameSeq = new byte[4];
-			Array.Copy(perData, 16, byFrameSeq, 0, 4);
-
-			byFrameSeq = BitConverter.GetBytes(0);//byte[] {0,0,0,0};
+			byte[] byFrameSeq = BitConverter.GetBytes(0);//byte[] {0,0,0,0};
 			Array.Copy(byFrameSeq, 0, newData, 16, 4);
 
 
@@ -1533,7 +1514,7 @@ namespace Thermal
 
 			m_panDisPlay[index].Invalidate();// Repaint();
 
-			for (int i = 0; i < 4; ++i)
+			for (int i = 0; i < m_Players.GetPlayerCount(); ++i)
 			{
 				if (m_Players.m_iArrID[i] != -1)
 				{
@@ -1828,7 +1809,7 @@ namespace Thermal
 			//if the right of the event, using the right of the source management object
 
 			int iIndex = 0;
-			if (sender as RawLiveSource == tempRawLiveSource[1])
+			if (sender == tempRawLiveSource[1])
 			{
 				iIndex = 1;
 			}
@@ -1885,7 +1866,7 @@ namespace Thermal
 			itemPickerForm.AutoAccept = true;
 
 			itemPickerForm.StartPosition = FormStartPosition.CenterParent;
-			itemPickerForm.Text = itemPickerForm.Text = resourceManagerThisForm.GetString("FormTitleSelectThermalCamera");
+			itemPickerForm.Text = resourceManagerThisForm.GetString("FormTitleSelectThermalCamera");
 			itemPickerForm.Init();
 			if (itemPickerForm.ShowDialog() == DialogResult.OK)
 			{

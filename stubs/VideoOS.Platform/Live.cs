@@ -186,11 +186,9 @@ namespace VideoOS.Platform.Live
 		public MetadataLiveContent(MetadataContent content)
 		{
 			Content = content;
-			Properties = new Dictionary<string, string>();
 		}
 
 		public MetadataContent Content { get; private set; }
-		public Dictionary<string, string> Properties { get; private set; }
 	}
 
 	public class LiveStatusEventArgs : EventArgs
